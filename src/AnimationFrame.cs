@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct AnimationFrame
+{
+    [SerializeField]
+    public float Length;
+    [SerializeField]
+    public Sprite FrameImage;
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public class Sniper : Unit
+{
+    [SerializeField]
+    private GameObject projectile;
+
+    private float checkCooldown;
+
+    private void Start()
+    {
+        base.Start();
+    }
+
+    private void Update()
+    {
+        AIUpdate(Time.deltaTime);
+        base.Update();
+    }
+
+    public override void AIUpdate(float deltaTime)
+    {
+        if (checkCooldown <= 0)
+        {
+            target = FindClosestEnemy();
+            checkCooldown = Mathf.Clamp(target.distance * 0.1f, 0.1f, 10);
+        }
+        else
+        {
+            checkCooldown -= Time.deltaTime;
+        }
+
+        if (!FleeEnemies(2))
+        {
+            if (target.distance < moveRange && target.distance > attackRange - 2)
+            {
+                if (target.sorcerer != null)
+                {
+                    MoveToward(target.sorcerer.transform.position);
+                }
+                else if (target.unit != null)
+                {
+                    MoveToward(target.unit.transform.position);
+                }
+                else
+                {
+                    checkCooldown = 0;
+                }
+            }
+        }
+        if (target.distance < attackRange)
+        {
+            FireProjectile(target, projectile);
+        }
+        else
+        {
+            FollowOwner();
+        }
+    }
+}
