@@ -1,5 +1,6 @@
 public enum PlayerType
 {
     Keyboard,
-    AI
+    AI,
+    Local = Keyboard
 }
