@@ -310,7 +310,7 @@ public class Sorcerer : MonoBehaviour
   public void Damage(float amount)
   {
     CurrentHealth -= amount;
-    if (CurrentHealth <= 0)
+    if (CurrentHealth <= 0 && CurrentHealth + amount > 0)
     {
       //Death code
       Die();
