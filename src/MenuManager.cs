@@ -305,6 +305,8 @@ public class MenuManager : MonoBehaviour
 
     public void StartGame()
     {
+        GameData.endlessMode = false;
+        SceneManager.LoadScene("GameScene");
     }
 
     public void QuickJoin()

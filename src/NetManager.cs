@@ -211,7 +211,16 @@ public class NetManager : MonoBehaviour
     }
     try
     {
-      joinedLobby = await Lobbies.Instance.QuickJoinLobbyAsync();
+      joinedLobby = await Lobbies.Instance.QuickJoinLobbyAsync(new QuickJoinLobbyOptions
+      {
+        Player = new Player
+        {
+          Data = new Dictionary<string, PlayerDataObject>
+          {
+            { PLAYER_NAME_KEY, new PlayerDataObject(PlayerDataObject.VisibilityOptions.Member, PlayerName) }
+          }
+        }
+      });
     }
     catch (LobbyServiceException e)
     {
