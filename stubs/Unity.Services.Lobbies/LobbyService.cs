@@ -70,7 +70,7 @@ namespace Unity.Services.Lobbies
             return Task.FromResult(Change(lobbies => Join(Find(lobbies, lobbyId), options.Player)));
         }
 
-        public Task<Lobby> QuickJoinLobbyAsync(QuickJoinLobbyOptions options = null)
+        public Task<Lobby> QuickJoinLobbyAsync(QuickJoinLobbyOptions options)
         {
             return Task.FromResult(Change(lobbies =>
             {
@@ -79,7 +79,7 @@ namespace Unity.Services.Lobbies
                 {
                     throw new LobbyServiceException("No lobby with room to quick-join");
                 }
-                return Join(lobby, options?.Player);
+                return Join(lobby, options.Player);
             }));
         }
 

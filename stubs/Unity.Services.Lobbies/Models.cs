@@ -22,23 +22,6 @@ namespace Unity.Services.Lobbies.Models
         public Dictionary<string, PlayerDataObject> Data { get; set; }
     }
 
-    public class PlayerDataObject
-    {
-        public enum VisibilityOptions
-        {
-            Member
-        }
-
-        public PlayerDataObject(VisibilityOptions visibility, string value)
-        {
-            Visibility = visibility;
-            Value = value;
-        }
-
-        public VisibilityOptions Visibility { get; }
-        public string Value { get; }
-    }
-
     public class DataObject
     {
         public enum VisibilityOptions
@@ -54,6 +37,13 @@ namespace Unity.Services.Lobbies.Models
 
         public VisibilityOptions Visibility { get; }
         public string Value { get; }
+    }
+
+    public class PlayerDataObject : DataObject
+    {
+        public PlayerDataObject(VisibilityOptions visibility, string value) : base(visibility, value)
+        {
+        }
     }
 
     public class QueryFilter
@@ -72,12 +62,10 @@ namespace Unity.Services.Lobbies.Models
         {
             Field = field;
             Value = value;
-            Op = op;
         }
 
         public FieldOptions Field { get; }
         public string Value { get; }
-        public OpOptions Op { get; }
     }
 
     public class QueryOrder

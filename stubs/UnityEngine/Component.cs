@@ -34,7 +34,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal static readonly List<MonoBehaviour> all = new List<MonoBehaviour>();
+        internal static new readonly List<MonoBehaviour> all = new List<MonoBehaviour>();
         internal bool awoken;
         internal bool started;
     }

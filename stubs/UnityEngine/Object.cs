@@ -39,11 +39,6 @@ namespace UnityEngine
             return RuntimeHelpers.GetHashCode(this);
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         public static GameObject Instantiate(GameObject original)
         {
             return Clone(original, null, original.transform.position, original.transform.rotation);

@@ -23,7 +23,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Vector2Int : IEquatable<Vector2Int>
+    public struct Vector2Int
     {
         public int x;
         public int y;
@@ -44,11 +44,6 @@ namespace UnityEngine
         public static bool operator !=(Vector2Int a, Vector2Int b)
         {
             return !(a == b);
-        }
-
-        public bool Equals(Vector2Int other)
-        {
-            return this == other;
         }
 
         public override bool Equals(object other)
@@ -113,7 +108,6 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
