@@ -138,6 +138,20 @@ public class MatchTests
     }
 
     [Fact]
+    public void MortarLobsABombAtTheEnemy()
+    {
+        Sorcerer player = Play.Match();
+        Play.Enemies[0].transform.position = new Vector3(4, 3, 0);
+        Play.Summon("Mortar");
+        Play.Do("wait 89");
+        Assert.Null(Object.FindObjectOfType<Bomb>());
+        Play.Do("wait 2");
+        Bomb bomb = Object.FindObjectOfType<Bomb>();
+        Assert.Equal(new Vector3(4, 3, 0), bomb.transform.position);
+        Assert.Equal(player, bomb.owner);
+    }
+
+    [Fact]
     public void AiSummonersMoveSummonAndPickUpgrades()
     {
         Play.Match(still: false, seed: 3);
