@@ -184,7 +184,7 @@ public class MatchTests
     [Fact]
     public void CameraFollowsAndTheLoseAndWinPanelsShow()
     {
-        Sorcerer player = Play.Match();
+        Play.Match();
         Transform camera = GameObject.Find("Main Camera").transform;
         Play.Do("hold W 60", "wait 60");
         Assert.InRange(camera.position.y, 0.5f, 3);

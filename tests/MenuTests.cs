@@ -37,9 +37,10 @@ public class MenuTests
         Play.Start();
         Play.Do("NextKeyset");
         Assert.Contains("Keyset: [ZQSD]", Host.Screen());
-        Sorcerer player = Play.Match();
-        Play.Do("hold Z 30", "hold W 30");
-        Assert.Equal(1.5f, player.transform.position.y, 2);
+        Play.Do("StartSinglePlayer", "hold Z Q 30");
+        Assert.Equal(new Vector3(-1.06f, 1.06f, 0).ToString(), Play.Player.transform.position.ToString());
+        Play.Do("hold W A 30");
+        Assert.Equal(new Vector3(-1.06f, 1.06f, 0).ToString(), Play.Player.transform.position.ToString());
     }
 
     [Fact]
