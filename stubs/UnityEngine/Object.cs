@@ -91,6 +91,10 @@ namespace UnityEngine
 
         internal static void CarryOutDestroy(List<GameObject> objects)
         {
+            if (objects.Count == 0)
+            {
+                return;
+            }
             foreach (GameObject gameObject in objects.ToArray())
             {
                 gameObject.transform.parent?.children.Remove(gameObject.transform);
