@@ -40,7 +40,7 @@ namespace Unity.Services.Lobbies
 
         public Task<Lobby> GetLobbyAsync(string lobbyId)
         {
-            return Task.FromResult(Change(lobbies => Find(lobbies, lobbyId)));
+            return Task.FromResult(Change(lobbies => Find(lobbies, lobbyId), false));
         }
 
         public Task SendHeartbeatPingAsync(string lobbyId)
@@ -62,7 +62,7 @@ namespace Unity.Services.Lobbies
                     found = order.Asc ? found.OrderBy(l => Field(l, order.Field)) : found.OrderByDescending(l => Field(l, order.Field));
                 }
                 return new QueryResponse { Results = found.ToList() };
-            }));
+            }, false));
         }
 
         public Task<Lobby> JoinLobbyByIdAsync(string lobbyId, JoinLobbyByIdOptions options)
@@ -125,8 +125,8 @@ namespace Unity.Services.Lobbies
             return new Player { Id = AuthenticationService.Instance.PlayerId, Data = player?.Data };
         }
 
-        // Reads the lobbies, changes them and writes them back, holding the file against the other copies.
-        T Change<T>(Func<List<Lobby>, T> change)
+        // Reads the lobbies, changes them and writes them back unless only read, holding the file against the other copies.
+        T Change<T>(Func<List<Lobby>, T> change, bool write = true)
         {
             for (int attempt = 0; ; attempt++)
             {
@@ -144,8 +144,11 @@ namespace Unity.Services.Lobbies
                 {
                     List<Lobby> lobbies = file.Length == 0 ? new List<Lobby>() : JsonSerializer.Deserialize<List<Lobby>>(file);
                     T result = change(lobbies);
-                    file.SetLength(0);
-                    JsonSerializer.Serialize(file, lobbies);
+                    if (write)
+                    {
+                        file.SetLength(0);
+                        JsonSerializer.Serialize(file, lobbies);
+                    }
                     return result;
                 }
             }
