@@ -95,12 +95,32 @@ public static class Host
         {
             screen.AppendLine($"{field.name}: [{field.text.Replace('\n', ' ')}]");
         }
+        foreach (Image image in Object.FindObjectsOfType<Image>().Where(i => i.enabled))
+        {
+            string sprite = image.sprite == null ? "" : " " + image.sprite.name;
+            string height = image.rectTransform == null ? "" : string.Format(CultureInfo.InvariantCulture, " height {0:F1}", image.rectTransform.rect.height);
+            string colour = image.color.Equals(Color.white) ? "" : $" colour {image.color}";
+            screen.AppendLine($"{image.name}:{sprite}{height}{colour}");
+        }
+        screen.AppendLine("Buttons: " + string.Join(", ", Object.FindObjectsOfType<Button>().Select(b => b.name)));
+        FloorGenerator floor = Object.FindObjectOfType<FloorGenerator>();
+        if (floor != null)
+        {
+            screen.AppendLine("Floor: " + string.Join(", ", floor.transform.Cast<Transform>()
+                .GroupBy(t => t.name.StartsWith("Wall") ? "walls" : t.name.Replace("(Clone)", "")).Select(g => $"{g.Count()} {g.Key}")));
+        }
         foreach (Sorcerer sorcerer in Object.FindObjectsOfType<Sorcerer>())
         {
-            string units = string.Join(", ", sorcerer.summonedUnits.GroupBy(u => u.GetType().Name).Select(g => $"{g.Key} {g.Count()}"));
-            screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} at {1} health {2:F1}/{3} mana {4:F1}/{5} colour {6} units: {7}",
+            string units = string.Join(", ", sorcerer.summonedUnits.GroupBy(u => u.GetType().Name).Select(g => string.Format(CultureInfo.InvariantCulture,
+                "{0} {1} ({2:F1}/{3})", g.Key, g.Count(), g.Sum(u => u.hitPoints), g.Sum(u => u.maxHitPoints))));
+            screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} at {1} health {2:F1}/{3} mana {4:F1}/{5} colour {6} look {7} units: {8}",
                 sorcerer.gameObject.tag, sorcerer.transform.position, sorcerer.CurrentHealth, sorcerer.MaxHealth, sorcerer.CurrentMana, sorcerer.MaxMana,
-                sorcerer.sorcererMaterial?.GetColor("_HighlightColor"), units));
+                sorcerer.sorcererMaterial?.GetColor("_HighlightColor"), sorcerer.GetComponent<SpriteRenderer>().sprite?.name, units));
+        }
+        GameObject[] items = GameObject.FindGameObjectsWithTag("Upgrade");
+        if (items.Length > 0)
+        {
+            screen.AppendLine("Upgrade items at " + string.Join(", ", items.Select(i => i.transform.position)));
         }
         if (UpgradeManager.Instance != null && UpgradeManager.Instance.gameObject.activeSelf)
         {
