@@ -51,6 +51,9 @@ public class Archer : Unit
       return;
     }
     //If they're too far away and it's not in our move zone, come closer to the sorcerer
-    FollowOwner();
+    if (target.distance >= moveRange)
+    {
+      FollowOwner();
+    }
   }
 }

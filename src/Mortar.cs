@@ -29,7 +29,7 @@ public class Mortar : Unit
             checkCooldown -= Time.deltaTime;
         }
 
-        if(damageTimer > damageCooldown && target.distance < attackRange)
+        if(damageTimer > damageCooldown && target.distance < attackRange && (target.sorcerer != null || target.unit != null))
         {
             damageTimer = 0;
             Vector3 targetPosition = Vector3.zero;

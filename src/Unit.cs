@@ -398,7 +398,7 @@ public abstract class Unit : MonoBehaviour
 
     protected void FireProjectile(EnemyRecord target, GameObject projectile)
     {
-        if (damageTimer > damageCooldown && target.distance < attackRange)
+        if (damageTimer > damageCooldown && target.distance < attackRange && (target.sorcerer != null || target.unit != null))
         {
             damageTimer = 0;
             Vector3 targetPosition = Vector3.zero;
@@ -422,7 +422,7 @@ public abstract class Unit : MonoBehaviour
     public void Damage(int amount)
     {
         hitPoints -= amount;
-        if (hitPoints < 0)
+        if (hitPoints <= 0 && hitPoints + amount > 0)
         {
             Die();
         }

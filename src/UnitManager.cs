@@ -31,7 +31,7 @@ public class UnitManager : MonoBehaviour
 
     FloorGenerator floorGenerator = FindObjectOfType<FloorGenerator>();
     partitionWidth = floorGenerator.ArenaSize / (float)partitionCount;
-    corner = new Vector2(floorGenerator.ArenaSize / 2f, floorGenerator.ArenaSize / 2f);
+    corner = new Vector2(-floorGenerator.ArenaSize / 2f, -floorGenerator.ArenaSize / 2f);
   }
 
   public static void RegisterUnitInPartition(Vector2Int partition, Unit unit)
@@ -70,7 +70,7 @@ public class UnitManager : MonoBehaviour
   public static Vector2Int GetPartitionCoord(Vector3 point)
   {
     Vector2Int p = new Vector2Int((int)((point.x - inst.corner.x) / inst.partitionWidth), (int)((point.y - inst.corner.y) / inst.partitionWidth));
-    p = new Vector2Int(Mathf.Clamp(p.x, 0, inst.partitionCount), Mathf.Clamp(p.y, 0, inst.partitionCount));
+    p = new Vector2Int(Mathf.Clamp(p.x, 0, inst.partitionCount - 1), Mathf.Clamp(p.y, 0, inst.partitionCount - 1));
     return p;
   }
 

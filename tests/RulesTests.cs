@@ -115,8 +115,19 @@ public class RulesTests
         Assert.True(boomer == null);
         Assert.Equal(6, enemy.CurrentHealth);
         Assert.Equal(0, near.hitPoints);
+        Assert.True(near == null);
         Assert.Equal(4, far.hitPoints);
         Assert.Equal(4, own.hitPoints);
+    }
+
+    [Fact]
+    public void UnitsAreFoundNearTheirPlaceInTheArena()
+    {
+        Sorcerer player = Play.Match();
+        player.transform.position = new Vector3(25, 25, 0);
+        Unit warrior = Play.Summon("Warrior");
+        Assert.Contains(warrior, UnitManager.GetUnitsNearPoint(new Vector3(25, 25, 0), 1));
+        Assert.DoesNotContain(warrior, UnitManager.GetUnitsNearPoint(new Vector3(-25, -25, 0), 1));
     }
 
     [Fact]
