@@ -272,7 +272,7 @@ public class MenuManager : MonoBehaviour
 
         NetManager.Instance.PlayerName = playerNameText.text.Trim();
 
-        if (string.IsNullOrEmpty(playerNameText.text))
+        if (string.IsNullOrEmpty(NetManager.Instance.PlayerName))
         {
             playerNameBackground.color = Color.red;
             return;

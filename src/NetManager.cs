@@ -147,7 +147,7 @@ public class NetManager : MonoBehaviour
       {
         Filters = new List<QueryFilter>
         {
-          new QueryFilter(QueryFilter.FieldOptions.AvailableSlots, "0", QueryFilter.OpOptions.GE)
+          new QueryFilter(QueryFilter.FieldOptions.AvailableSlots, "1", QueryFilter.OpOptions.GE)
         },
         Order = new List<QueryOrder>
         {
@@ -221,6 +221,10 @@ public class NetManager : MonoBehaviour
           }
         }
       });
+      if(!string.IsNullOrEmpty(joinedLobby.Data[KEY_RELAY_CODE].Value))
+      {
+        JoinRelay(joinedLobby.Data[KEY_RELAY_CODE].Value);
+      }
     }
     catch (LobbyServiceException e)
     {

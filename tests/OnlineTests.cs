@@ -156,6 +156,7 @@ public class OnlineTests
         Online("Bob");
         Play.Do("QuickJoin");
         Assert.Equal(2, NetManager.Instance.NumPlayersInLobby());
+        Assert.True(NetworkManager.Singleton.IsClient);
         Assert.Equal("Bob", Lobbies.GetLobbyAsync(open.Id).Result.Players[1].Data["PlayerName"].Value);
     }
 
@@ -187,14 +188,16 @@ public class OnlineTests
     public async Task AFullOrVanishedLobbyIsNotJoined()
     {
         Play.Start();
-        Lobby full = OtherHosts("Full", 1);
+        Lobby full = OtherHosts("Full", 2);
         Online("Bob");
-        Play.Do("JoinGame", "lobby 1", "Cancel");
-        Assert.Single(Lobbies.GetLobbyAsync(full.Id).Result.Players);
+        Play.Do("JoinGame");
+        await Lobbies.JoinLobbyByIdAsync(full.Id, new JoinLobbyByIdOptions { Player = Named("Carol") });
+        Play.Do("lobby 1", "Cancel");
+        Assert.Equal(2, Lobbies.GetLobbyAsync(full.Id).Result.Players.Count);
         Lobby gone = OtherHosts("Gone", 2);
         Play.Do("GoOnline", "JoinGame");
         await Lobbies.RemovePlayerAsync(gone.Id, gone.Players[0].Id);
-        Play.Do("lobby 2");
+        Play.Do("lobby 1");
         Assert.Equal(0, NetManager.Instance.NumPlayersInLobby());
         await Assert.ThrowsAsync<LobbyServiceException>(() => Lobbies.GetLobbyAsync(gone.Id));
     }
