@@ -63,6 +63,8 @@ public class AIController2 : CharacterController
         {
             IsMovingUp = false;
             IsMovingDown = false;
+            IsMovingLeft = false;
+            IsMovingRight = false;
         }
 
         spawnTimer += Time.deltaTime;

@@ -42,6 +42,10 @@ public class AudioManager : MonoBehaviour
         {
             lastIndex = musicIndex;
 
+            while (musicSources.Count < 3)
+            {
+                PlayMusic(musicFiles[0].name);
+            }
             musicSources[0].sound = musicFiles[musicIndex * 3 + 1];
             musicSources[1].sound = musicFiles[musicIndex * 3 + 2];
             musicSources[2].sound = musicFiles[musicIndex * 3 + 3];

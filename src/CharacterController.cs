@@ -88,7 +88,7 @@ public abstract class CharacterController
 
         // Initialize variables to track the most estimated sorcerer based on the specified formula
         Sorcerer mostEstimatedSorcerer = null;
-        float highestEstimatedValue = float.PositiveInfinity;
+        float highestEstimatedValue = float.NegativeInfinity;
 
         // Iterate through the enemy sorcerers
         foreach (Sorcerer sorcerer in enemySorcerers)
@@ -99,8 +99,8 @@ public abstract class CharacterController
                 // Calculate the estimated value based on the specified formula
                 float estimatedValue = sorcerer.MaxHealth + (sorcerer.MaxHealth - sorcerer.CurrentHealth) + sorcerer.MaxMana + (sorcerer.MaxMana - sorcerer.CurrentMana) - Vector3.Distance(this.sorcerer.transform.position, sorcerer.transform.position);
 
-                // Check if the current enemy sorcerer has a lower estimated value than the previous one
-                if (estimatedValue < highestEstimatedValue)
+                // Check if the current enemy sorcerer has a higher estimated value than the previous one
+                if (estimatedValue > highestEstimatedValue)
                 {
                     highestEstimatedValue = estimatedValue;
                     mostEstimatedSorcerer = sorcerer;

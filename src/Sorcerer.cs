@@ -91,6 +91,10 @@ public class Sorcerer : MonoBehaviour
         HealthBarHeight = HealthBar.rectTransform.rect.height;
       }
     }
+    else if (HealthBar != null)
+    {
+      HealthBarHeight = HealthBar.rectTransform.rect.height;
+    }
     if (ManaBar == null && playerType == PlayerType.Local)
     {
       GameObject barObj = GameObject.Find("ManaBar");
@@ -99,6 +103,10 @@ public class Sorcerer : MonoBehaviour
         ManaBar = barObj.GetComponent<Image>();
         ManaBarHeight = ManaBar.rectTransform.rect.height;
       }
+    }
+    else if (ManaBar != null)
+    {
+      ManaBarHeight = ManaBar.rectTransform.rect.height;
     }
     //Give each sorcerer its own highlight color
     SpriteRenderer r = GetComponent<SpriteRenderer>();

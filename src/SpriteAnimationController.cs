@@ -46,7 +46,7 @@ public class SpriteAnimationController : MonoBehaviour
         {
             frameElapsedTime -= currentAnimation.AnimationFrames[frameNum].Length;
             frameNum++;
-            if (frameNum == currentAnimation.AnimationFrames.Count && currentAnimation.NextAnimation != "N/A")
+            if (frameNum == currentAnimation.AnimationFrames.Count && currentAnimation.NextAnimation != "N/A" && currentAnimation.NextAnimation != currentAnimation.Name)
             {
                 SetAnimation(currentAnimation.NextAnimation);
             }

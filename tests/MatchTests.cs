@@ -66,6 +66,17 @@ public class MatchTests
         Play.Do("wait 150");
         Assert.Equal(10, player.CurrentHealth);
         Assert.Equal(10, player.CurrentMana);
+
+        GameObject prefab = Play.Get<GameObject>(GameStarter.Instance, "SorcererPrefab");
+        GameObject ownBar = new GameObject("OwnBar");
+        ownBar.transform.parent = prefab.transform;
+        ownBar.AddComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 50);
+        Play.Set(prefab.GetComponent<Sorcerer>(), "HealthBar", ownBar.AddComponent<Image>());
+        GameStarter.Instance.AddSummoner();
+        Play.Do("wait 1");
+        UnitManager.livingSorcerers.Last().Damage(5);
+        Play.Do("wait 1");
+        Assert.InRange(Play.Get<Image>(UnitManager.livingSorcerers.Last(), "HealthBar").rectTransform.rect.height, 25, 26);
     }
 
     [Fact]
@@ -112,11 +123,12 @@ public class MatchTests
     [InlineData("Sniper")]
     [InlineData("Tower")]
     [InlineData("Boomer")]
-    public void AttackersHurtTheEnemySummoner(string kind)
+    [InlineData("Archer", 9)]
+    public void AttackersHurtTheEnemySummoner(string kind, float distance = 3)
     {
         Play.Match();
         Sorcerer enemy = Play.Enemies[0];
-        enemy.transform.position = new Vector3(3, 0, 0);
+        enemy.transform.position = new Vector3(distance, 0, 0);
         Play.Summon(kind);
         Play.Do("wait 120");
         Assert.True(enemy.CurrentHealth < enemy.MaxHealth);
@@ -222,6 +234,14 @@ public class MatchTests
         Sorcerer player = Play.Match();
         Play.Do("wait 30");
         Assert.Contains(AudioManager.Instance.musicSources, m => m.sound.name == "Song1" && m.source.isPlaying);
+        for (int i = 1; i <= 6; i++)
+        {
+            AudioManager.Instance.musicFiles.Add(new Sound { name = "Layer" + i, clip = new AudioClip { name = "Layer" + i, length = 60 } });
+        }
+        AudioManager.Instance.musicIndex = 1;
+        Play.Do("wait 1");
+        Assert.Equal(new[] { "Layer4", "Layer5", "Layer6" }, AudioManager.Instance.musicSources.Select(m => m.source.clip.name));
+        Assert.All(AudioManager.Instance.musicSources, m => Assert.True(m.source.isPlaying));
         Unit warrior = Play.Summon("Warrior");
         Assert.Equal("WarriorSpawn", warrior.GetComponent<AudioSource>().clip.name);
         player.Damage(1);
@@ -246,11 +266,14 @@ public class MatchTests
             Play.Do("wait 1");
         }
         SpriteAnimationController effect = Object.FindObjectOfType<EffectRemover>().GetComponent<SpriteAnimationController>();
+        effect.Animations[1].NextAnimation = "Smoke";
         Play.Do("wait 1");
         Assert.Equal("Explode", effect.CurrentAnimation());
         Play.Do("wait 14");
         Assert.Equal("Smoke", effect.CurrentAnimation());
-        Play.Do("wait 16");
+        Play.Do("wait 10");
+        Assert.Equal("Smoke0", effect.GetComponent<SpriteRenderer>().sprite.name);
+        Play.Do("wait 6");
         Assert.True(effect == null);
     }
 }
