@@ -74,7 +74,7 @@ public static class Host
                     break;
             }
         }
-        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException)
         {
             return $"Cannot read '{line}': {e.Message}";
         }
