@@ -46,6 +46,7 @@ public class AudioManager : MonoBehaviour
             {
                 PlayMusic(musicFiles[0].name);
             }
+
             musicSources[0].sound = musicFiles[musicIndex * 3 + 1];
             musicSources[1].sound = musicFiles[musicIndex * 3 + 2];
             musicSources[2].sound = musicFiles[musicIndex * 3 + 3];
