@@ -36,20 +36,18 @@ public class FloorGenerator : MonoBehaviour
         // Generate border
         float posMax = ((float)ArenaSize / 2) + 1;
         float posMin = -(float)ArenaSize / 2 - 1;
-        float temp1 = posMax;
-        float temp2 = posMin;
 
-        Instantiate(WallTLCorner, new Vector3(temp2, temp1, 0), Quaternion.identity, transform);
-        Instantiate(WallTRCorner, new Vector3(temp1, temp1, 0), Quaternion.identity, transform);
-        Instantiate(WallBLCorner, new Vector3(temp2, temp2, 0), Quaternion.identity, transform);
-        Instantiate(WallBRCorner, new Vector3(temp1, temp2, 0), Quaternion.identity, transform);
+        Instantiate(WallTLCorner, new Vector3(posMin, posMax, 0), Quaternion.identity, transform);
+        Instantiate(WallTRCorner, new Vector3(posMax, posMax, 0), Quaternion.identity, transform);
+        Instantiate(WallBLCorner, new Vector3(posMin, posMin, 0), Quaternion.identity, transform);
+        Instantiate(WallBRCorner, new Vector3(posMax, posMin, 0), Quaternion.identity, transform);
 
         for (float i = -(float)ArenaSize / 2; i <= ((float)ArenaSize / 2); i++)
         {
-            Instantiate(WallLPrefab, new Vector3(temp2, i, 0), Quaternion.identity, transform);
-            Instantiate(WallRPrefab, new Vector3(temp1, i, 0), Quaternion.identity, transform);
-            Instantiate(WallTPrefab, new Vector3(i, temp1, 0), Quaternion.identity, transform);
-            Instantiate(WallBPrefab, new Vector3(i, temp2, 0), Quaternion.identity, transform);
+            Instantiate(WallLPrefab, new Vector3(posMin, i, 0), Quaternion.identity, transform);
+            Instantiate(WallRPrefab, new Vector3(posMax, i, 0), Quaternion.identity, transform);
+            Instantiate(WallTPrefab, new Vector3(i, posMax, 0), Quaternion.identity, transform);
+            Instantiate(WallBPrefab, new Vector3(i, posMin, 0), Quaternion.identity, transform);
         }
     }
 }

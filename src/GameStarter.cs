@@ -53,9 +53,8 @@ public class GameStarter : MonoBehaviour
                 summoner.tag = "NotPlayer";
                 script.playerType = PlayerType.AI;
 
-                Vector3 temp = new Vector3(Random.Range(-20, 20),
-                                            Random.Range(-20, 20), 0);
-                summoner.transform.position = temp;
+                summoner.transform.position = new Vector3(Random.Range(-20, 20),
+                                                          Random.Range(-20, 20), 0);
             }
 
 
