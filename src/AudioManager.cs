@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static UnityEngine.GraphicsBuffer;
 
 public class AudioManager : MonoBehaviour
 {
@@ -138,16 +137,13 @@ public class AudioManager : MonoBehaviour
         if (sound == null)
             return;
 
-        SoundInstance soundInstance = new SoundInstance();
-        soundInstance.sound = sound;
-
         GameObject soundPlayer = Instantiate(ExpiringAudioPrefab, transform.position, Quaternion.identity);
 
         AudioSource source = soundPlayer.GetComponent<AudioSource>();
 
-        source.clip = soundInstance.sound.clip;
-        source.volume = soundInstance.sound.volume * soundVolume * 1.2f;
-        source.loop = soundInstance.sound.loops;
+        source.clip = sound.clip;
+        source.volume = sound.volume * soundVolume * 1.2f;
+        source.loop = sound.loops;
         source.Play();
     }
     public void PlayMusic(string name)

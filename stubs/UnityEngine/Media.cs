@@ -92,8 +92,4 @@ namespace UnityEngine
             this.size.height = size;
         }
     }
-
-    public class GraphicsBuffer
-    {
-    }
 }
