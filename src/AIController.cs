@@ -226,19 +226,19 @@ public class AIController : CharacterController
 
         Unit[] nearbyUnits = UnitManager.GetUnitsNearPoint(sorcerer.transform.position, 5f);
         Vector3 unitDisplacement = Vector3.zero;
-        bool shouldCaress = false;
-        //caressUnits
+        bool shouldFlee = false;
+        //fleeUnits
         foreach (Unit unit in nearbyUnits)
         {
             if (unit.owner == sorcerer)
                 continue;
             if ((unit.transform.position - sorcerer.transform.position).sqrMagnitude < 5f)
             {
-                shouldCaress = true;
+                shouldFlee = true;
                 unitDisplacement += (sorcerer.transform.position - unit.transform.position).normalized;
             }
         }
-        if (shouldCaress)
+        if (shouldFlee)
         {
             SetMovementInputs(unitDisplacement.normalized);
             return;
@@ -246,14 +246,14 @@ public class AIController : CharacterController
 
         //moveToPickups
         bool metUpgGoal = false;
-        float upgGd = 15f * 15f;
+        float closestUpgDist = 15f * 15f;
         if (upgGOs != null && upgGOs.Length > 0)
         {
             foreach (GameObject upg in upgGOs)
             {
-                if ((upg.transform.position - sorcerer.transform.position).sqrMagnitude < upgGd)
+                if ((upg.transform.position - sorcerer.transform.position).sqrMagnitude < closestUpgDist)
                 {
-                    upgGd = (upg.transform.position - sorcerer.transform.position).sqrMagnitude;
+                    closestUpgDist = (upg.transform.position - sorcerer.transform.position).sqrMagnitude;
                     SetMovementInputs((upg.transform.position - sorcerer.transform.position).normalized);
                     metUpgGoal = true;
                 }
@@ -265,7 +265,6 @@ public class AIController : CharacterController
          
         //moveToClosestSorc
         float closestSorcDist = 20f * 20f;
-        Vector3 sorcDirect = Vector3.zero;
         bool metSorcGoal = false;
         foreach (Sorcerer otherSorc in otherSorcs)
         {
