@@ -368,11 +368,10 @@ public class MenuManager : MonoBehaviour
             lobbyItem.transform.parent = LobbyItemList.transform;
 
             Button btn = lobbyItem.GetComponent<Button>();
-            string t = lobby.Id;
             btn.onClick.AddListener(() =>
             {
                 Debug.Log("Joining Lobby");
-                JoinLobby(t);
+                JoinLobby(lobby.Id);
                 LobbyJoinPanel.SetActive(false);
                 PlayerJoinPanel.SetActive(true);
 
